@@ -1,0 +1,1 @@
+public enum Position {Middle, Bottom, Bottom02};

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace AudienceNetwork
+{
+	internal delegate void FBAdViewBridgeExternalCallback(int uniqueId);
+	internal delegate void FBAdViewBridgeErrorExternalCallback(int uniqueId, string error);
+
+	public delegate void FBAdViewBridgeCallback();
+	public delegate void FBAdViewBridgeErrorCallback(string error);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace AudienceNetwork
+{
+	public delegate void FBNativeAdHandlerValidationCallback(bool success);
+}
