@@ -273,7 +273,7 @@ public partial class GameplayManager : MonoBehaviour {
                 bonusPointsTimeBar.transform.parent.Find("BonusProgressBG").gameObject.SetActive(false);
                 Destroy(Camera.main.GetComponent<CameraZoom>());
                 hintButtonAnimator.transform.Find("HintIcon").GetComponent<Image>().sprite = mosaicGameHintIcon;
-                Destroy(hiddenObjectsHolder);
+                hiddenObjectsHolder.SetActive(false);
                 Destroy(cardGamePanelHolder);
                 Destroy(memoryGameInterfaceHolder);
 
@@ -600,5 +600,11 @@ public partial class GameplayManager : MonoBehaviour {
         bonusPointsTimeBar.fillAmount = 0.0f;
 
         gameplayManager = this;
+        gameStarted = false;
+        SetTextsTranslations();
+        soundOffIcon.SetActive(SoundManager.soundOn == 0);
+        musicOffIcon.SetActive(SoundManager.musicOn == 0);
+        SoundManager.Instance.Play_GameplayMusic();
+        StartCoroutine(StartGameCountdownPhase());
     }
 }

@@ -85,6 +85,8 @@ public partial class GameplayManager : MonoBehaviour
         if (gameMode == 8)  //mosaic mode
         {
 
+            if (tutorialObject != null)
+                tutorialObject.GetComponent<TutorialManager>().ShowTutorial();
             score = 0;
             currentBonusPointsMultiplier = 1;
            

@@ -826,6 +826,7 @@ public class LevelSelectManager : MonoBehaviour
 
     public IEnumerator LoadLevelAfterDelay(float delay)
     {
+        GlobalVariables.gameMode = GlobalVariables.levelTypes[GlobalVariables.selectedWorld][GlobalVariables.selectedLevel];
         loadingHolder.SetActive(true);
         loadingHolder.transform.GetChild(0).GetComponent<Animator>().Play("LoadingTransitionArriving", 0, 0);
         yield return new WaitForSeconds(1.1f);

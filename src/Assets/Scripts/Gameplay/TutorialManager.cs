@@ -1,0 +1,44 @@
+using UnityEngine;
+
+// On the tutorial prefab that GameplayManager instantiates under the menus when the mode's tutorial is not
+// completed. Layout: the prefab's first child holds the tutorial (inactive until ShowTutorial) and its
+// button, which calls CloseTutorial().
+public class TutorialManager : MonoBehaviour {
+	static string[] modeNames = {"Regular", "TimeAttack", "Pictures", "Silhouettes", "Anagram", "Flashlight", "SceneParts", "FindTheDifference", "MosaicGame", "MemoryGame"};
+
+	public void ShowTutorial () {
+		transform.GetChild (0).gameObject.SetActive (true);
+	}
+
+	public void CloseTutorial () {
+		PlayerPrefs.SetInt ("TutorialCompleted" + modeNames [GlobalVariables.gameMode], 1);
+		PlayerPrefs.Save ();
+		switch (GlobalVariables.gameMode) {
+		case 0: GlobalVariables.tutorialCompletedRegular = true; break;
+		case 1: GlobalVariables.tutorialCompletedTimeAttack = true; break;
+		case 2: GlobalVariables.tutorialCompletedPictures = true; break;
+		case 3: GlobalVariables.tutorialCompletedSilhouettes = true; break;
+		case 4: GlobalVariables.tutorialCompletedAnagram = true; break;
+		case 5: GlobalVariables.tutorialCompletedFlashlight = true; break;
+		case 6: GlobalVariables.tutorialCompletedSceneParts = true; break;
+		case 7: GlobalVariables.tutorialCompletedFindTheDifference = true; break;
+		case 8: GlobalVariables.tutorialCompletedMosaicGame = true; break;
+		case 9: GlobalVariables.tutorialCompletedMemoryGame = true; break;
+		}
+
+		// StartGame left the game unstarted while the tutorial was shown: start it, and begin the hint's countdown now
+		GameplayManager gameplayManager = GameplayManager.gameplayManager;
+		GameplayManager.gameStarted = true;
+		gameplayManager.gamePaused = false;
+		if (GlobalVariables.isAmazon) {
+			gameplayManager.hintFillStartTime = Time.time;
+			gameplayManager.StopCoroutine ("HintProgressCoroutine");
+			gameplayManager.StartCoroutine ("HintProgressCoroutine");
+		} else {
+			gameplayManager.StopCoroutine ("PLayHintButtonAnimation");
+			gameplayManager.StartCoroutine ("PLayHintButtonAnimation");
+		}
+		SoundManager.Instance.Play_ButtonClick ();
+		Destroy (gameObject);
+	}
+}
