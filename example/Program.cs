@@ -23,6 +23,7 @@ public static class Program
             Console.WriteLine("> " + line.Trim());
             Console.Write(Commands.Run(line));
         }
+        PlayerPrefs.Save(); // the player writes the prefs when the app closes
     }
 }
 

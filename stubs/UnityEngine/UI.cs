@@ -17,7 +17,13 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
+        float fill = 1f;
+
+        public float fillAmount
+        {
+            get { return fill; }
+            set { fill = Mathf.Clamp(value, 0f, 1f); }
+        }
     }
 
     public class RawImage : Graphic
