@@ -1,14 +1,3 @@
-using UnityEngine;
-using UnityEngine.UI;
-
-// On the exit panel's cross-promotion menu (CrossPromoMenu): shows the maker's other apps in the selected language.
-// Layout (set in the scene): appsHolder's child i is app i of CrossPromotion.xml, with a Text child "AppName".
-public class ExitCrossPromotion : MonoBehaviour {
-	public Transform appsHolder;
-
-	public void RefreshAppNames(){
-		for (int i = 0; i < appsHolder.childCount && i < CrossPromotion.Instance.crossPromotionData.Count; i++) {
-			appsHolder.GetChild (i).Find ("AppName").GetComponent<Text> ().text = CrossPromotion.Instance.crossPromotionData [i].appNameTranslations [LanguageManager.selectedLanguage];
-		}
-	}
+// On the exit panel's cross-promotion menu (CrossPromoMenu): the same app slots as the main menu's, refreshed alike.
+public class ExitCrossPromotion : StartCrossPromotion {
 }
