@@ -8,8 +8,8 @@ public class MenuManager : MonoBehaviour {
 	public bool popupOpened;
 
 	void Start(){
-		// Back from a level (the loading scene was sent to the main menu), the menu opens on the level selection
-		if (GlobalVariables.sceneToLoad == "MainMenu" && transform.Find ("LevelSelect") != null) {
+		// Back from a level (it plays the loading depart animation), the menu opens on the level selection
+		if (GlobalVariables.playLoadingDepartAnimation && transform.Find ("LevelSelect") != null) {
 			currentMenu = transform.Find ("LevelSelect").gameObject;
 		}
 		foreach (GameObject menu in menus) {
