@@ -240,9 +240,17 @@ namespace UnityEngine
         {
         }
 
+        Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>(); // kept, not drawn
+
         public void SetTextureOffset(string name, Vector2 value)
         {
-            // Nothing is drawn here.
+            offsets[name] = value;
+        }
+
+        public Vector2 GetTextureOffset(string name)
+        {
+            Vector2 value;
+            return offsets.TryGetValue(name, out value) ? value : Vector2.zero;
         }
     }
 
