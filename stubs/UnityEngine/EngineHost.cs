@@ -21,9 +21,6 @@ namespace UnityEngine
         // What the Android activity answers to Call<bool>("isNetworkAvailable").
         public static bool networkAvailable;
 
-        // Every call made to the Android activity, as "METHOD(arg, arg)".
-        public static List<string> androidCalls = new List<string>();
-
         internal static void Emit(string line)
         {
             Action<string> report = Report;
@@ -43,16 +40,11 @@ namespace UnityEngine
         }
 
         // A fresh world: every object gone (no messages), no scenes, time 0, no input, no pending load,
-        // invokes or coroutines, no recorded Android calls, networkAvailable false, the default screen,
+        // invokes or coroutines, networkAvailable false, the default screen,
         // Random seeded again, PlayerPrefs read again from prefsFile (empty when null or missing).
         public static void Reset()
         {
             World.Reset();
-            if (androidCalls == null)
-            {
-                androidCalls = new List<string>();
-            }
-            androidCalls.Clear();
             networkAvailable = false;
             PlayerPrefs.Load();
         }
@@ -139,14 +131,6 @@ namespace UnityEngine
         public static string AnimatorState(Animator animator)
         {
             return animator.stateName;
-        }
-
-        // Another screen (Reset goes back to 1920 x 1080 at 400 dpi).
-        public static void SetScreen(int width, int height, float dpi)
-        {
-            Screen.widthValue = width;
-            Screen.heightValue = height;
-            Screen.dpiValue = dpi;
         }
     }
 }

@@ -284,7 +284,6 @@ namespace UnityEngine
                 }
             }
             string call = methodName + "(" + string.Join(", ", parts) + ")";
-            EngineHost.androidCalls.Add(call);
             EngineHost.Emit("android: " + call);
             return call;
         }
