@@ -207,7 +207,12 @@ public class MenuTests : SavedGameTest
         Run("call MenuManager ShowPopUpMenu Rate", "call LevelSelectManager RateGameLater");
         Assert.False(Shown("Rate"));
         Assert.Contains("int\tRate1\t17", Run("prefs"));
-        Run("call MenuManager ShowPopUpMenu Rate");
+        // the second ask: at the next start, back from a level whose next one is open (the menu's Awake asks)
+        Restart("TutorialCompletedRegular", 1, "StarsPoints_World0", "600,3#0,0#0,-1#0,-1#0,-1#0,-1#0,-1#0,-1#0,-1#0,-1");
+        Run("call LevelSelectManager PlayButtonPressed");
+        PlayLevelThrough(0);
+        Assert.True(Obj("Rate/AnimationHolder/RatePopup").activeInHierarchy);
+        Assert.Contains("int\tRate2\t27", Run("prefs"));
         Assert.Contains("url: market://details?id=com.lanredor.hiddenobjects", Run("call LevelSelectManager RateGameButton"));
         Assert.False(Shown("Rate"));
         Assert.Contains("int\tAlreadyRated\t7", Run("prefs"));

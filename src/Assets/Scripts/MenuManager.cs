@@ -1,11 +1,13 @@
 using UnityEngine;
 
 // On the menus' root of a scene. The menus (set in the scene) are active when it loads, so that lookups by
-// GameObject.Find see them; Start leaves only currentMenu shown. Popups show over the current menu.
+// GameObject.Find see them; Start leaves only currentMenu shown, and a popup opened before it (the second rate ask).
+// Popups show over the current menu.
 public class MenuManager : MonoBehaviour {
 	public GameObject currentMenu;
 	public GameObject[] menus;
 	public bool popupOpened;
+	GameObject openedPopup;
 
 	void Start(){
 		// Back from a level (it plays the loading depart animation), the menu opens on the level selection
@@ -13,7 +15,7 @@ public class MenuManager : MonoBehaviour {
 			currentMenu = transform.Find ("LevelSelect").gameObject;
 		}
 		foreach (GameObject menu in menus) {
-			menu.SetActive (menu == currentMenu);
+			menu.SetActive (menu == currentMenu || menu == openedPopup);
 		}
 	}
 
@@ -28,6 +30,7 @@ public class MenuManager : MonoBehaviour {
 	public void ShowPopUpMenu(GameObject popup){
 		popup.SetActive (true);
 		popupOpened = true;
+		openedPopup = popup;
 	}
 
 	public void ClosePopUpMenu(GameObject popup){
