@@ -271,7 +271,7 @@ public static class Commands
             for (int i = 0; i < n; i++) Line(go.transform.GetChild(i).gameObject, indent + 1, depth - 1);
     }
 
-    // What an object shows: its text, picture (sprite, fill, part of a texture), animation state.
+    // What an object shows: its text, picture (sprite, fill, part of a texture, a material's offset), animation state.
     static string Info(GameObject go)
     {
         StringBuilder s = new StringBuilder();
@@ -282,6 +282,8 @@ public static class Commands
         if (image != null && image.fillAmount < 1) s.Append(" fill=").Append(image.fillAmount.ToString("0.00", inv));
         RawImage raw = go.GetComponent<RawImage>();
         if (raw != null && raw.texture != null) s.Append(" uv=").Append(raw.uvRect.x.ToString("0.00", inv)).Append(',').Append(raw.uvRect.y.ToString("0.00", inv));
+        MeshRenderer mesh = go.GetComponent<MeshRenderer>();
+        if (mesh != null) s.Append(" offset=").Append(mesh.material.GetTextureOffset("_BumpMap").x.ToString("0.00", inv)).Append(',').Append(mesh.material.GetTextureOffset("_BumpMap").y.ToString("0.00", inv));
         if (go.layer != 0) s.Append(" layer=").Append(go.layer);
         BoxCollider2D box = go.GetComponent<BoxCollider2D>();
         if (box != null && box.enabled && go.activeInHierarchy && Camera.main != null)
