@@ -295,6 +295,7 @@ public static class Scenes
         ad.zenvirixAdTitle = Txt(own, "Title");
         Txt(own, "ButtonInstall/ActionText");
         ad.dualAd = true;
+        ad.loadOnAwake = true;
         Off(fb);
         Off(own);
     }

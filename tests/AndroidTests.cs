@@ -39,7 +39,7 @@ public class AndroidTests : SavedGameTest
         Assert.DoesNotContain("ShowInterstitial", interstitial); // only the exit one is shown when ready
 
         Run("call LevelSelectManager PlayButtonPressed", "native GlobalVariables SetNativePlacementID 123_456");
-        Assert.Contains("Placement id:   123_456", Run("call LevelSelectManager ShowCurrentLevelNativeAd"));
+        Assert.Contains("Placement id:   123_456", Run("wait 8")); // the level list's ad asks again
 
         Run("native GlobalVariables SetAndroidStore true"); // Amazon: its store, its ads, no cross-promotion
         Assert.Contains("url: amzn://apps/android?p=com.lanredor.hiddenobjects", Run("call MenuManager RateButtonClicked"));

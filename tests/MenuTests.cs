@@ -113,6 +113,7 @@ public class MenuTests : SavedGameTest
         Restart("TutorialCompletedRegular", 1, "StarsPoints_World1", "0,0#0,-1#0,-1#0,-1#0,-1");
         Run("call LevelSelectManager PlayButtonPressed", "call LevelSelectManager WorldSelected 1", "wait 0.4");
         Assert.True(Shown("World2ScrollRect") && !Shown("World1ScrollRect"));
+        Assert.True(Shown("World2ScrollRect/ScrollObjectHolder/NativeAdHolder/ZenvirixAd")); // its own ad slot loaded
         Assert.Equal("LevelUnlockedIdle", State(Level(2, 1)));
         Assert.Equal("WorldUnlockedIdle", State("World2"));
     }
@@ -296,8 +297,7 @@ public class MenuTests : SavedGameTest
     public void NativeAdOnTheLevelListLoadsOrFallsBackToTheMakersApp()
     {
         Restart("TutorialCompletedRegular", 1);
-        Run("call LevelSelectManager PlayButtonPressed");
-        Assert.Contains("Native ad failed to load with error: No fill", Run("call LevelSelectManager ShowCurrentLevelNativeAd"));
+        Assert.Contains("Native ad failed to load with error: No fill", Run("call LevelSelectManager PlayButtonPressed", "wait 0.1"));
         Assert.True(Shown(Ad + "ZenvirixAd") && !Shown(Ad + "FacebookAd"));
         string title = Text(Ad + "ZenvirixAd/Title");
         CrossPromotion.AppData app = CrossPromotion.Instance.crossPromotionData.Single(a => a.appNameTranslations["en"] == title);

@@ -192,6 +192,7 @@ public class FacebookNativeAd : MonoBehaviour
     void OnEnable()
     {
         SetDefaultAdParameters();
+        if (loadOnAwake && !IsInvoking("LoadAd")) LoadAd(); // shown again: OnDisable cancelled the load
     }
     public void RemoveAdCompletly()
     {

@@ -1,6 +1,7 @@
 // Stand-in for the Audience Network SDK's native ad (an ad service, not part of this program), compiled
-// into the game so it uses the game's own delegate types. There is no ad network here: LoadAd answers at
-// once with "No fill", unless a test has set testAdTitle (then the test's ad is served).
+// into the game so it uses the game's own delegate types. There is no ad network here: LoadAd answers, on
+// the next frame as a network does (through the object registered for the ad), with "No fill", unless a
+// test has set testAdTitle (then the test's ad is served).
 using System;
 using System.Collections;
 using UnityEngine;
@@ -18,6 +19,7 @@ namespace AudienceNetwork
 
         string placementId;
         bool disposed;
+        GameObject registered;
 
         public NativeAd(string placementId)
         {
@@ -39,17 +41,24 @@ namespace AudienceNetwork
 
         public void RegisterGameObjectForImpression(GameObject gameObject, Button[] clickableButtons)
         {
+            registered = gameObject;
         }
 
         public void LoadAd()
         {
+            registered.GetComponent<MonoBehaviour>().StartCoroutine(Answer());
+        }
+
+        IEnumerator Answer()
+        {
+            yield return null;
             if (testAdTitle == null)
             {
                 if (NativeAdDidFailWithError != null)
                 {
                     NativeAdDidFailWithError("No fill");
                 }
-                return;
+                yield break;
             }
             Title = testAdTitle;
             CallToAction = testAdCallToAction;

@@ -98,6 +98,11 @@ namespace UnityEngine
         {
             World.CancelInvoke(this, methodName);
         }
+
+        public bool IsInvoking(string methodName)
+        {
+            return World.invokes.Exists(e => ReferenceEquals(e.owner, this) && !e.cancelled && e.methodName == methodName);
+        }
     }
 
     public sealed class Coroutine
