@@ -205,7 +205,9 @@ public class MenuTests : SavedGameTest
     [Fact] // M9
     public void RatePopupLaterRateAndStars()
     {
-        Run("call MenuManager ShowPopUpMenu Rate", "call LevelSelectManager RateGameLater");
+        Restart("TutorialCompletedRegular", 1);
+        Run("call LevelSelectManager PlayButtonPressed", "call MenuManager ShowPopUpMenu Rate", "call LevelSelectManager HideCurrentLevelNativeAd");
+        Assert.Contains("Placement id:", Run("call LevelSelectManager RateGameLater")); // the level list's ad asks again
         Assert.False(Shown("Rate"));
         Assert.Contains("int\tRate1\t17", Run("prefs"));
         // the second ask: at the next start, back from a level whose next one is open (the menu's Awake asks)

@@ -1215,6 +1215,7 @@ public class LevelSelectManager : MonoBehaviour
         PlayerPrefs.Save();
         menuManager.RateButtonClicked();
         menuManager.ClosePopUpMenu(ratePopup);
+        ShowCurrentLevelNativeAd();
         SoundManager.Instance.Play_ButtonClick();
     }
 
@@ -1231,6 +1232,7 @@ public class LevelSelectManager : MonoBehaviour
         }
         menuManager.RateButtonClicked();
         menuManager.ClosePopUpMenu(ratePopup);
+        ShowCurrentLevelNativeAd();
         SoundManager.Instance.Play_ButtonClick();
     }
 
@@ -1251,6 +1253,7 @@ public class LevelSelectManager : MonoBehaviour
         }
         PlayerPrefs.Save();
         menuManager.ClosePopUpMenu(ratePopup);
+        ShowCurrentLevelNativeAd();
         SoundManager.Instance.Play_ButtonClick();
     }
 
