@@ -86,7 +86,7 @@ public static class Commands
             case "tap": TapAt(new Vector2(F(w[1]), F(w[2]))); break;
             case "tapobject": TapObject(string.Join(" ", w.Skip(1))); break;
             case "drag": Drag(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])), w.Length > 5 ? F(w[5]) : 0f); break;
-            case "pinch": Pinch(F(w[1])); break;
+            case "pinch": Pinch(F(w[1]), w.Length > 2 ? F(w[2]) : 0f); break;
             case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); EngineHost.Step(); EngineHost.Step(); break;
             case "native":
                 GameObject target = GameObject.Find(w[1]);
@@ -132,11 +132,11 @@ public static class Commands
         if (t == typeof(bool)) return bool.Parse(s);
         if (t == typeof(string)) return s;
         GameObject go = Scenes.FindAny(s);
-        if (go == null) throw new ArgumentException("no object " + s);
+        if (go == null && typeof(UnityEngine.Object).IsAssignableFrom(t)) throw new ArgumentException("no object " + s);
         if (t == typeof(GameObject)) return go;
         if (t == typeof(Transform)) return go.transform;
         if (typeof(Component).IsAssignableFrom(t)) return Scenes.Get(go, t);
-        return Convert.ChangeType(s, t, inv);
+        return t.IsEnum ? Enum.Parse(t, s, true) : Convert.ChangeType(s, t, inv);
     }
 
     static void TapAt(Vector2 p)
@@ -209,8 +209,9 @@ public static class Commands
         EngineHost.Step();
     }
 
-    // Two fingers about the screen's centre, their distance times factor over half a second (>1 zooms in).
-    static void Pinch(float factor)
+    // Two fingers about the screen's centre, their distance times factor over half a second (>1 zooms in),
+    // then held still for `hold` seconds.
+    static void Pinch(float factor, float hold)
     {
         const int n = 30;
         Vector2 c = new Vector2(Screen.width / 2f, Screen.height / 2f);
@@ -228,6 +229,11 @@ public static class Commands
             EngineHost.SetTouches(T(0, d, d - last, TouchPhase.Moved), T(1, d, d - last, TouchPhase.Moved));
             EngineHost.Step();
             last = d;
+        }
+        for (float t = 0; t < hold; t += Time.deltaTime)
+        {
+            EngineHost.SetTouches(T(0, last, 0, TouchPhase.Stationary), T(1, last, 0, TouchPhase.Stationary));
+            EngineHost.Step();
         }
         EngineHost.SetTouches(T(0, last, 0, TouchPhase.Ended), T(1, last, 0, TouchPhase.Ended));
         EngineHost.Step();

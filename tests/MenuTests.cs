@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using AudienceNetwork;
 using UnityEngine;
 using UnityEngine.UI;
@@ -116,6 +117,8 @@ public class MenuTests : SavedGameTest
         Assert.True(Shown("World2ScrollRect/ScrollObjectHolder/NativeAdHolder/ZenvirixAd")); // its own ad slot loaded
         Assert.Equal("LevelUnlockedIdle", State(Level(2, 1)));
         Assert.Equal("WorldUnlockedIdle", State("World2"));
+        Run("call LevelSelectManager WorldSelected 0", "call LevelSelectManager WorldSelected 1", "wait 0.4"); // within the list's change
+        Assert.True(Shown("World2ScrollRect") && !Shown("World1ScrollRect"));
     }
 
     [Fact] // M4
@@ -308,7 +311,9 @@ public class MenuTests : SavedGameTest
         {
             NativeAd.testAdTitle = "Test Ad";
             NativeAd.testAdCallToAction = "Get it";
-            Run("wait 8"); // it asks again every 8 s
+            NativeAd first = (NativeAd)typeof(FacebookNativeAd).GetField("nativeAd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Obj(Ad.TrimEnd('/')).GetComponent<FacebookNativeAd>());
+            Run("wait 8"); // it asks again every 8 s, with a new ad: the one before is disposed
+            Assert.False(first);
             Assert.True(Shown(Ad + "FacebookAd") && !Shown(Ad + "ZenvirixAd"));
             Assert.Equal("Test Ad", Text(Ad + "FacebookAd/Title"));
             Assert.Equal("Get it", Text(Ad + "FacebookAd/CallToActionButton/CallToAction"));

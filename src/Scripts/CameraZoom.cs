@@ -60,6 +60,7 @@ public class CameraZoom : MonoBehaviour
     {
         try
         {
+            if (Screen.dpi == 0) return false;
             var width = Screen.width / Screen.dpi;
             var height = Screen.height / Screen.dpi;
             double screenDiagonal = Mathf.Sqrt(Mathf.Pow(width, 2) + Mathf.Pow(height, 2));
@@ -188,6 +189,10 @@ public class CameraZoom : MonoBehaviour
             if (prevMagnitude != currentMagnitude)
             {
                 deltaMagnitudeDiff = prevMagnitude - currentMagnitude;
+            }
+            else if (t1.phase != TouchPhase.Ended)
+            {
+                deltaMagnitudeDiff = 0;
             }
 
             linkedCamera.orthographicSize += deltaMagnitudeDiff * (orthoZoomSpeed * Time.deltaTime);

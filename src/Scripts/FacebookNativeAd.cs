@@ -75,6 +75,10 @@ public class FacebookNativeAd : MonoBehaviour
     public void LoadAd()
     {
         Debug.Log("Placement id:   " + GlobalVariables.nativeAdPlacementID);
+        if (this.nativeAd)
+        {
+            this.nativeAd.Dispose();
+        }
         NativeAd nativeAd = new NativeAd(GlobalVariables.nativeAdPlacementID);
         this.nativeAd = nativeAd;
         // Set delegates to get notified on changes or when the user interacts with the ad.
@@ -102,6 +106,7 @@ public class FacebookNativeAd : MonoBehaviour
             Debug.Log("Native ad clicked.");
         };
         nativeAd.LoadAd();
+        CancelLoading();
         Invoke("LoadAd", 8.0f);
     }
     public void CancelLoading()

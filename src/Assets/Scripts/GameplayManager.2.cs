@@ -222,6 +222,12 @@ public partial class GameplayManager : MonoBehaviour
                             break;
                         }
                     }
+                    if (hintedObjectIndex != -1 && hintedObjectIndex == currentHiddenObjects.IndexOf(foundObjectProperties))
+                    {
+                        hintedObjectIndex = -1;
+                        hintHolder.GetComponent<RectTransform>().anchoredPosition = new Vector3(-2200, 0, 0);
+                        hintHolder.transform.GetChild(0).GetComponent<Animator>().Play("HintIdle", 0, 0);
+                    }
                     break;
 
                 //Translation

@@ -492,9 +492,9 @@ public partial class GameplayManager : MonoBehaviour
                     if (basicPointsValue > 1000000)
                     {
                         stringPointsToDisplay = stringPointsToDisplay + (basicPointsValue / 1000000).ToString() + ".";
-                        stringPointsToDisplay = stringPointsToDisplay + (((basicPointsValue % 1000000) / 1000)).ToString() + ".000 PTS";
+                        stringPointsToDisplay = stringPointsToDisplay + (((basicPointsValue % 1000000) / 1000)).ToString("000") + ".000 PTS";
                     }
-                    else if (basicPointsValue > 1000)
+                    else if (basicPointsValue >= 1000)
                     {
                         stringPointsToDisplay = stringPointsToDisplay + (basicPointsValue / 1000).ToString() + ".000 PTS";
 
@@ -513,7 +513,7 @@ public partial class GameplayManager : MonoBehaviour
                     if (basicPointsValue * 3 > 1000000)
                     {
                         stringPointsToDisplay = stringPointsToDisplay + ((basicPointsValue * 3) / 1000000).ToString() + ".";
-                        stringPointsToDisplay = stringPointsToDisplay + ((((basicPointsValue * 3) % 1000000) / 1000)).ToString() + ".000 PTS";
+                        stringPointsToDisplay = stringPointsToDisplay + ((((basicPointsValue * 3) % 1000000) / 1000)).ToString("000") + ".000 PTS";
                     }
                     else if (basicPointsValue * 3 > 1000)
                     {
@@ -548,7 +548,7 @@ public partial class GameplayManager : MonoBehaviour
 
                         hitGraphicsPool[i].transform.GetChild(0).GetComponent<Animator>().Play("ObjectCorrectHitLeftUp", 0, 0);
                     }
-                    else if ((-4 <= position.x && position.y <= 0) || (0 >= position.x && position.y <= -4.17f))
+                    else if ((-4 >= position.x && position.y <= 0) || (0 >= position.x && position.y <= -4.17f))
                     {
 
                         hitGraphicsPool[i].transform.GetChild(0).GetComponent<Animator>().Play("ObjectCorrectHitLeftDown", 0, 0);
@@ -575,7 +575,7 @@ public partial class GameplayManager : MonoBehaviour
 
                         hitGraphicsPool[i].transform.GetChild(0).GetComponent<Animator>().Play("ObjectCorrectHitLeftUp", 0, 0);
                     }
-                    else if ((Input.mousePosition.x < Screen.width * 0.7f && Input.mousePosition.y < Screen.height / 2) || (Input.mousePosition.x < Screen.width / 2 && Input.mousePosition.y < Screen.height * 0.3f))
+                    else if ((Input.mousePosition.x < Screen.width * 0.3f && Input.mousePosition.y < Screen.height / 2) || (Input.mousePosition.x < Screen.width / 2 && Input.mousePosition.y < Screen.height * 0.3f))
                     {
 
                         hitGraphicsPool[i].transform.GetChild(0).GetComponent<Animator>().Play("ObjectCorrectHitLeftDown", 0, 0);

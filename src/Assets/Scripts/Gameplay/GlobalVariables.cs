@@ -416,6 +416,7 @@ public class GlobalVariables : MonoBehaviour {
 	
 	public static bool IsTablet() {
 		try {
+			if (Screen.dpi == 0) return false;
 			float screenWidthInches = Screen.width / Screen.dpi;
 			float screenHeightInches = Screen.height / Screen.dpi;
 			double screenDiagonalInches = Mathf.Sqrt (Mathf.Pow (screenWidthInches, 2) + Mathf.Pow (screenHeightInches, 2));

@@ -34,6 +34,9 @@ public class Timer : MonoBehaviour {
 		if (seconds >= 60) {
 			minutes += Mathf.Floor (seconds / 60);
 			seconds = seconds % 60;
+		}else if (seconds <= 0 && minutes + Mathf.Floor (seconds / 60) >= 0){
+			minutes += Mathf.Floor (seconds / 60);
+			seconds -= Mathf.Floor (seconds / 60) * 60;
 		}else if (seconds <= 0){
 			minutes = 0;
 			seconds = 0;

@@ -778,6 +778,7 @@ public class LevelSelectManager : MonoBehaviour
         {
             refreshLevelsWorking = true;
             yield return new WaitForSeconds(0.34f);
+            selectedWorldLevelsScrollRectHolder = levelsScrollRectsHolder.transform.GetChild(selectedWorld + 1).gameObject;
             levelsScrollRectsHolder.transform.GetChild(lastSelectedWorld + 1).gameObject.SetActive(false);
             lastSelectedWorld = selectedWorld;
             selectedWorldLevelsScrollRectHolder.SetActive(true);
@@ -829,7 +830,7 @@ public class LevelSelectManager : MonoBehaviour
         GlobalVariables.gameMode = GlobalVariables.levelTypes[GlobalVariables.selectedWorld][GlobalVariables.selectedLevel];
         loadingHolder.SetActive(true);
         loadingHolder.transform.GetChild(0).GetComponent<Animator>().Play("LoadingTransitionArriving", 0, 0);
-        yield return new WaitForSeconds(1.1f);
+        yield return new WaitForSeconds(delay);
         Application.LoadLevel("LoadingScene");
     }
 
