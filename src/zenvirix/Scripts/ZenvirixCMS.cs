@@ -186,12 +186,12 @@ public class ZenvirixCMS : MonoBehaviour {
 						{
 							LevelSelectManager.levelSelectManager.menuManager.ClosePopUpMenu(LevelSelectManager.levelSelectManager.watchVideoPopup);
 							LevelSelectManager.levelSelectManager.coinsNumber.text = GlobalVariables.coins.ToString();
-							StartCoroutine(LevelSelectManager.levelSelectManager.ShowPlusCoinsAnimation());
+							LevelSelectManager.levelSelectManager.StartCoroutine(LevelSelectManager.levelSelectManager.ShowPlusCoinsAnimation());
                         }
                         else
                         {
                         	GameplayManager.gameplayManager.menuManager.ClosePopUpMenu(GameplayManager.gameplayManager.watchVideoPanel);
-                        	StartCoroutine(GameplayManager.gameplayManager.ShowPlusCoinsAnimation());
+                        	GameplayManager.gameplayManager.StartCoroutine(GameplayManager.gameplayManager.ShowPlusCoinsAnimation());
                         	GameplayManager.gameplayManager.gamePaused = false;
 						}
 						GlobalVariables.globalVariables.FlurryEvent("VideoRewardClicked");
