@@ -89,7 +89,7 @@ public class CameraZoom : MonoBehaviour
     }
     void MoveFunction()
     {
-        if (Input.touchCount == 1 && linkedCamera.orthographicSize < maxCameraSize && !GameplayManager.gameplayManager.isZooming && GlobalVariables.gameMode != 5)
+        if (Input.touchCount == 1 && linkedCamera.orthographicSize < maxCameraSize && !GameplayManager.gameplayManager.isZooming && GlobalVariables.gameMode != (int)GlobalEnums.GameModes.Flashlight)
         {
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
@@ -120,7 +120,7 @@ public class CameraZoom : MonoBehaviour
                 smoothEnd = true;
             }
         }
-        else if (Input.touchCount == 1 && linkedCamera.orthographicSize < maxCameraSize && !GameplayManager.gameplayManager.isZooming && GlobalVariables.gameMode == 5)
+        else if (Input.touchCount == 1 && linkedCamera.orthographicSize < maxCameraSize && !GameplayManager.gameplayManager.isZooming && GlobalVariables.gameMode == (int)GlobalEnums.GameModes.Flashlight)
         {
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
@@ -292,10 +292,7 @@ public class CameraZoom : MonoBehaviour
 
     public void StartZoomingOut(System.Action callback)
     {
-        StartCoroutine(ZoomOut(() =>
-        {
-            callback();
-        }));
+        StartCoroutine(ZoomOut(callback));
     }
     IEnumerator ZoomOut(System.Action callback)
     {

@@ -261,7 +261,7 @@ public partial class GameplayManager : MonoBehaviour {
 
 	public void DoubleCoinsButtonClicked()
 	{
-		ZenvirixCMS.Instance.ShowVideoReward(int.Parse("9"));
+		ZenvirixCMS.Instance.ShowVideoReward(int.Parse(ZenvirixCMS.doubleCoinsVideoReward));
 	}
 
 
@@ -272,13 +272,13 @@ public partial class GameplayManager : MonoBehaviour {
 		
 		Vector2 ViewportPosition=Camera.main.WorldToViewportPoint(worldPosition);
 		Vector2 AnchoredPosition;
-		if (gameMode != 7 && gameMode != 6)
+		if (gameMode != (int)GlobalEnums.GameModes.FindTheDifference && gameMode != (int)GlobalEnums.GameModes.MosaicGame)
 		{
 			AnchoredPosition=new Vector2(ViewportPosition.x*CanvasRect.sizeDelta.x-(CanvasRect.sizeDelta.x*0.5f),
 				ViewportPosition.y*CanvasRect.sizeDelta.y- (CanvasRect.sizeDelta.y*0.5f));
 
 		}
-		else if (gameMode == 6)
+		else if (gameMode == (int)GlobalEnums.GameModes.MosaicGame)
 		{
 			if (obj.name == "ObjectMissHolder")
 			{
@@ -309,7 +309,7 @@ public partial class GameplayManager : MonoBehaviour {
 	{
 		difficultiesByLevels = PlayerPrefs.GetString("Difficulties_World" + GlobalVariables.selectedWorld).Split(',');
 		int resultingDifficulty = int.Parse(difficultiesByLevels[GlobalVariables.selectedLevel]);
-		if (gameMode != 7)
+		if (gameMode != (int)GlobalEnums.GameModes.FindTheDifference)
 		{
 			return GlobalVariables.hiddenObjectsByDifficulty[resultingDifficulty];			
 		}
@@ -332,8 +332,7 @@ public partial class GameplayManager : MonoBehaviour {
 	public int GetDifficultyIndex()
 	{
 		difficultiesByLevels = PlayerPrefs.GetString("Difficulties_World" + GlobalVariables.selectedWorld).Split(',');
-		int resultingDifficulty = int.Parse(difficultiesByLevels[GlobalVariables.selectedLevel]);
-		return resultingDifficulty;
+		return int.Parse(difficultiesByLevels[GlobalVariables.selectedLevel]);
 	}
 
 	public void SetPrefsForDifficultiesForSelectedWorld()
@@ -343,8 +342,7 @@ public partial class GameplayManager : MonoBehaviour {
 		{
 			resultingDifficulty++;
 			difficultiesByLevels[GlobalVariables.selectedLevel] = resultingDifficulty.ToString();
-			string joinedString = string.Join(",", difficultiesByLevels);
-			PlayerPrefs.SetString("Difficulties_World" + GlobalVariables.selectedWorld.ToString(), joinedString);
+			PlayerPrefs.SetString("Difficulties_World" + GlobalVariables.selectedWorld.ToString(), string.Join(",", difficultiesByLevels));
 		}
 	}
 
@@ -428,7 +426,7 @@ public partial class GameplayManager : MonoBehaviour {
 	{
 		if (!GlobalVariables.isAmazon)
 		{
-			ZenvirixCMS.Instance.IsVideoRewardAvailable(int.Parse("6"));
+			ZenvirixCMS.Instance.IsVideoRewardAvailable(int.Parse(ZenvirixCMS.coinsVideoReward));
 		}
 		SoundManager.Instance.Play_ButtonClick();
 	}
@@ -489,7 +487,7 @@ public partial class GameplayManager : MonoBehaviour {
 	public IEnumerator ShowMinusCoinsAnimation()
 	{
 		minusCoinsHolder.SetActive(true);
-		if (gameMode != 4)
+		if (gameMode != (int)GlobalEnums.GameModes.Anagram)
 		{
 			minusCoinsHolder.transform.Find("AnimationHolder/TextNumber").GetComponent<Text>().text = "-" + GlobalVariables.hintCost;
 		}

@@ -191,11 +191,11 @@ public partial class GameplayManager : MonoBehaviour {
 				hiddenObjectsHolder.transform.GetChild (i).GetComponent<ObjectProperties> ().StopIdleSoundCoroutine ();
 			}
 		}
-		if (gameMode == 6) { //Show hidden objects game mode
+		if (gameMode == (int)GlobalEnums.GameModes.MosaicGame) { //Show hidden objects game mode
 			hiddenObjectsHolder.SetActive (false);
-		} else if (gameMode == 8) {//Mosaic game mode
+		} else if (gameMode == (int)GlobalEnums.GameModes.MosaicGame2) {//Mosaic game mode
 			mosaicGamePanelHolder.SetActive (false);
-		} else if (gameMode == 9) {
+		} else if (gameMode == (int)GlobalEnums.GameModes.MemoryGame) {
 			cardGamePanelHolder.SetActive (false);
 			memoryGameInterfaceHolder.SetActive (false);
 		}

@@ -16,7 +16,7 @@ public partial class GameplayManager : MonoBehaviour
 
 		if (!gamePaused) {
 
-			if (GlobalVariables.coins >= GlobalVariables.hintCost && gameMode != 4) {
+			if (GlobalVariables.coins >= GlobalVariables.hintCost && gameMode != (int)GlobalEnums.GameModes.Anagram) {
 				if (!hintHolder.transform.GetChild (0).GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).IsName ("HintActive")) {
 
 					if (isZoomedIn) {
@@ -26,7 +26,7 @@ public partial class GameplayManager : MonoBehaviour
 					}
 				}
 
-			} else if (GlobalVariables.coins >= GlobalVariables.hintCost / 2 && gameMode == 4) {
+			} else if (GlobalVariables.coins >= GlobalVariables.hintCost / 2 && gameMode == (int)GlobalEnums.GameModes.Anagram) {
 				
 				if (hintedObjectIndex == -1) {
 					hintedObjectIndex = UnityEngine.Random.Range (0, currentHiddenObjects.Count);
@@ -82,14 +82,14 @@ public partial class GameplayManager : MonoBehaviour
 		if (!GlobalVariables.isAmazon) {
 			
 			
-			if (gameMode != 8 && gameMode != 9) {  // NORMAL HIDDEN OBJECTS OR FIND THE DIFFERENCE
+			if (gameMode != (int)GlobalEnums.GameModes.MosaicGame2 && gameMode != (int)GlobalEnums.GameModes.MemoryGame) {  // NORMAL HIDDEN OBJECTS OR FIND THE DIFFERENCE
 				
 				if (hintedObjectIndex == -1) {
 					hintedObjectIndex = UnityEngine.Random.Range (0, currentHiddenObjects.Count);
 					hintedGameObject = currentHiddenObjects [hintedObjectIndex];
 				}
 				
-				if (gameMode == 5) {
+				if (gameMode == (int)GlobalEnums.GameModes.Flashlight) {
 					flashLightHolder.transform.GetChild (0).GetComponent<FlashLightControler> ().hintObjectPosition = currentHiddenObjects [hintedObjectIndex].transform.position;
 					flashLightHolder.transform.GetChild (0).GetComponent<FlashLightControler> ().GoToHintObject ();
 				}
@@ -99,7 +99,7 @@ public partial class GameplayManager : MonoBehaviour
 				bonusTimeLeftWhenPaused = -bonusTime;
 				
 				StartCoroutine ("ShowMinusCoinsAnimation");
-				if (gameMode != 4) {
+				if (gameMode != (int)GlobalEnums.GameModes.Anagram) {
 					GlobalVariables.coins -= GlobalVariables.hintCost;
 				} else {
 					GlobalVariables.coins -= GlobalVariables.hintCost / 2;
@@ -109,14 +109,14 @@ public partial class GameplayManager : MonoBehaviour
 				
 				
 				// SET OBJECT HINT POSITION IN FINAL STAGE
-				if (gameMode != 4) {
+				if (gameMode != (int)GlobalEnums.GameModes.Anagram) {
 					
 					SetObjectPositionToCanvasPosition (hintHolder,
 					                                   currentHiddenObjects [hintedObjectIndex].transform.FindChild ("AnimationHolder/Pivot").position
 					);
 				}
 				
-				if (gameMode == 7) {
+				if (gameMode == (int)GlobalEnums.GameModes.FindTheDifference) {
 					
 					SetObjectPositionToCanvasPosition (findTheDifferenceHintHolder,
 					                                   currentHiddenObjects [hintedObjectIndex].transform.FindChild ("AnimationHolder/Pivot").position + new Vector3 (halfScreenWidth, 0, 0)
@@ -125,7 +125,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				
 				
-				if (gameMode != 4) {
+				if (gameMode != (int)GlobalEnums.GameModes.Anagram) {
 					hintHolder.transform.GetChild (0).GetComponent<Animator> ().Play ("HintActive", 0, 0);
 				} else {
 					// IF IT IS ANAGRAM MODE
@@ -161,7 +161,7 @@ public partial class GameplayManager : MonoBehaviour
 				SoundManager.Instance.Play_HintClicked ();
 				
 				
-			} else if (gameMode == 8) {     // MOSAIC MODE
+			} else if (gameMode == (int)GlobalEnums.GameModes.MosaicGame2) {     // MOSAIC MODE
 				
 				if (MosaicGameManager.gameStarted && !mosaicGamePanelHolder.GetComponent<MosaicGameManager> ().CheckIfAllElementsAreSet ()) {
 					
@@ -181,7 +181,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				
 				
-			} else if (gameMode == 9) { // MEMORY GAME
+			} else if (gameMode == (int)GlobalEnums.GameModes.MemoryGame) { // MEMORY GAME
 				
 				if (!minusCoinsHolder.activeInHierarchy && cardGamePanelHolder.GetComponent<MemoryGameManager> ().numberOfPairs > MemoryGameManager.hits && MemoryGameManager.clickedCards.Count < 2) {
 					
@@ -206,7 +206,7 @@ public partial class GameplayManager : MonoBehaviour
 		else {
 			
 			
-			if (gameMode != 8 && gameMode != 9) {  // NORMAL HIDDEN OBJECTS OR FIND THE DIFFERENCE
+			if (gameMode != (int)GlobalEnums.GameModes.MosaicGame2 && gameMode != (int)GlobalEnums.GameModes.MemoryGame) {  // NORMAL HIDDEN OBJECTS OR FIND THE DIFFERENCE
 				
 				if (hintedObjectIndex == -1) {
 					hintedObjectIndex = UnityEngine.Random.Range (0, currentHiddenObjects.Count);
@@ -214,7 +214,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				
 				
-				if (gameMode == 5) {
+				if (gameMode == (int)GlobalEnums.GameModes.Flashlight) {
 					flashLightHolder.transform.GetChild (0).GetComponent<FlashLightControler> ().hintObjectPosition = currentHiddenObjects [hintedObjectIndex].transform.position;
 					flashLightHolder.transform.GetChild (0).GetComponent<FlashLightControler> ().GoToHintObject ();
 				}
@@ -232,14 +232,14 @@ public partial class GameplayManager : MonoBehaviour
 				
 				
 				// SET OBJECT HINT POSITION IN FINAL STAGE
-				if (gameMode != 4) {
+				if (gameMode != (int)GlobalEnums.GameModes.Anagram) {
 					
 					SetObjectPositionToCanvasPosition (hintHolder,
 					                                   currentHiddenObjects [hintedObjectIndex].transform.FindChild ("AnimationHolder/Pivot").position
 					);
 				}
 				
-				if (gameMode == 7) {
+				if (gameMode == (int)GlobalEnums.GameModes.FindTheDifference) {
 					
 					SetObjectPositionToCanvasPosition (findTheDifferenceHintHolder,
 					                                   currentHiddenObjects [hintedObjectIndex].transform.FindChild ("AnimationHolder/Pivot").position + new Vector3 (halfScreenWidth, 0, 0)
@@ -249,7 +249,7 @@ public partial class GameplayManager : MonoBehaviour
 				
 				
 				
-				if (gameMode != 4) {
+				if (gameMode != (int)GlobalEnums.GameModes.Anagram) {
 					hintHolder.transform.GetChild (0).GetComponent<Animator> ().Play ("HintActive", 0, 0);
 				} else {
 					// IF IT IS ANAGRAM MODE
@@ -284,7 +284,7 @@ public partial class GameplayManager : MonoBehaviour
 				SoundManager.Instance.Play_HintClicked ();
 				
 				
-			} else if (gameMode == 8) {     // MOSAIC MODE
+			} else if (gameMode == (int)GlobalEnums.GameModes.MosaicGame2) {     // MOSAIC MODE
 				
 				if (MosaicGameManager.gameStarted && !mosaicGamePanelHolder.GetComponent<MosaicGameManager> ().CheckIfAllElementsAreSet ()) {
 					
@@ -307,7 +307,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				
 				
-			} else if (gameMode == 9) { // MEMORY GAME
+			} else if (gameMode == (int)GlobalEnums.GameModes.MemoryGame) { // MEMORY GAME
 				
 				if (!minusCoinsHolder.activeInHierarchy && cardGamePanelHolder.GetComponent<MemoryGameManager> ().numberOfPairs > MemoryGameManager.hits && MemoryGameManager.clickedCards.Count < 2) {
 					

@@ -15,8 +15,7 @@ public partial class GameplayManager : MonoBehaviour
             //Update user interface 
             switch (gameMode)
             {
-                //Simple Text
-                case 0:
+                case (int)GlobalEnums.GameModes.Regular:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).GetChild(1).GetComponent<Text>().text == foundObjectProperties.translation)
@@ -28,8 +27,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Image and text
-                case 1:
+                case (int)GlobalEnums.GameModes.TimeAttackMode:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).GetChild(1).GetComponent<Text>().text == foundObjectProperties.translation)
@@ -41,8 +39,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Image Small
-                case 2:
+                case (int)GlobalEnums.GameModes.Pictures:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).Find("ImageMask/Image").GetComponent<Image>().sprite == foundObjectProperties.objectSprite)
@@ -61,8 +58,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Image Medium
-                case 3:
+                case (int)GlobalEnums.GameModes.Silhouettes:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).Find("ImageMask/Image").GetComponent<Image>().sprite == foundObjectProperties.objectSprite)
@@ -81,8 +77,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Anagram
-                case 4:
+                case (int)GlobalEnums.GameModes.Anagram:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).GetChild(1).GetComponent<Text>().text == foundObjectProperties.anagram)
@@ -115,8 +110,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Translation
-                case 5:
+                case (int)GlobalEnums.GameModes.Flashlight:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).GetChild(1).GetComponent<Text>().text == foundObjectProperties.translation)
@@ -128,8 +122,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Puzzle
-                case 6:
+                case (int)GlobalEnums.GameModes.MosaicGame:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).Find("ImageMask/Image").GetComponent<RawImage>().uvRect.x == foundObjectProperties.transform.GetChild(0).GetChild(0).GetComponent<RawImage>().uvRect.x)
@@ -152,8 +145,7 @@ public partial class GameplayManager : MonoBehaviour
         {
             switch (gameMode)
             {
-                //Simple Text
-                case 0:
+                case (int)GlobalEnums.GameModes.Regular:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).GetChild(1).GetComponent<Text>().text == foundObjectProperties.translation)
@@ -165,8 +157,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Image and text
-                case 1:
+                case (int)GlobalEnums.GameModes.TimeAttackMode:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).GetChild(1).GetComponent<Text>().text == foundObjectProperties.translation)
@@ -179,8 +170,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Image Small
-                case 2:
+                case (int)GlobalEnums.GameModes.Pictures:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).Find("ImageMask/Image").GetComponent<Image>().sprite == foundObjectProperties.objectSprite)
@@ -192,8 +182,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Image Medium
-                case 3:
+                case (int)GlobalEnums.GameModes.Silhouettes:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).Find("ImageMask/Image").GetComponent<Image>().sprite == foundObjectProperties.objectSprite)
@@ -205,8 +194,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Anagram
-                case 4:
+                case (int)GlobalEnums.GameModes.Anagram:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).GetChild(1).GetComponent<Text>().text == foundObjectProperties.anagram)
@@ -230,8 +218,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Translation
-                case 5:
+                case (int)GlobalEnums.GameModes.Flashlight:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).GetChild(1).GetComponent<Text>().text == foundObjectProperties.translation)
@@ -243,8 +230,7 @@ public partial class GameplayManager : MonoBehaviour
                     }
                     break;
 
-                //Puzzle
-                case 6:
+                case (int)GlobalEnums.GameModes.MosaicGame:
                     for (int i = 0; i < hiddenObjectsHolderInterface.childCount; i++)
                     {
                         if (hiddenObjectsHolderInterface.GetChild(i).Find("ImageMask/Image").GetComponent<RawImage>().uvRect.x == foundObjectProperties.transform.GetChild(0).GetChild(0).GetComponent<RawImage>().uvRect.x)

@@ -39,7 +39,7 @@ public partial class GameplayManager : MonoBehaviour
 
     private void StartGame()
     {
-        if (gameMode != 8)
+        if (gameMode != (int)GlobalEnums.GameModes.MosaicGame2)
         {
             //if there is a tutorial enabled, show it 
             //and after it expires the game will start
@@ -82,7 +82,7 @@ public partial class GameplayManager : MonoBehaviour
 
         }
 
-        if (gameMode == 8)  //mosaic mode
+        if (gameMode == (int)GlobalEnums.GameModes.MosaicGame2)  //mosaic mode
         {
 
             if (tutorialObject != null)
@@ -134,7 +134,7 @@ public partial class GameplayManager : MonoBehaviour
     {
         RaycastHit2D[] hit;
 
-        if (gameMode != 6)
+        if (gameMode != (int)GlobalEnums.GameModes.MosaicGame)
         {
             hit = Physics2D.RaycastAll(cam.ScreenToWorldPoint(pos), Vector2.zero);
         }
@@ -167,7 +167,7 @@ public partial class GameplayManager : MonoBehaviour
     void Update()
     {
 
-        if (gameMode != 8 && gameMode !=9) // interaction for not mosaic mode
+        if (gameMode != (int)GlobalEnums.GameModes.MosaicGame2 && gameMode != (int)GlobalEnums.GameModes.MemoryGame) // interaction for not mosaic mode
         {
 
             if (Input.GetMouseButtonDown(0) && gameStarted && !gamePaused && EventSystem.current.currentSelectedGameObject==null)
@@ -183,7 +183,7 @@ public partial class GameplayManager : MonoBehaviour
                 
                 Transform colliderObject;
                 
-                if (gameMode != 7) //for all modes except find the difference
+                if (gameMode != (int)GlobalEnums.GameModes.FindTheDifference) //for all modes except find the difference
                 {
                     colliderObject = RaycastFunction2D(Input.mousePosition, Camera.main);
 
@@ -203,7 +203,7 @@ public partial class GameplayManager : MonoBehaviour
 
                 if (colliderObject != null && currentHiddenObjects.Contains(colliderObject.transform.parent.parent.GetComponent<ObjectProperties>()))//if correct hit
                 {
-                    if (gameMode != 5)//if not flashlight mode
+                    if (gameMode != (int)GlobalEnums.GameModes.Flashlight)//if not flashlight mode
                     {
                         ElementHitFunction(colliderObject);
                     }
@@ -310,7 +310,7 @@ public partial class GameplayManager : MonoBehaviour
         // if hint active
         
 
-        if ((hintedObjectIndex != -1 && hintedObjectIndex == hintedObjectIndexAux && gameMode != 4))//if the hinted object was hit while the hint was active
+        if ((hintedObjectIndex != -1 && hintedObjectIndex == hintedObjectIndexAux && gameMode != (int)GlobalEnums.GameModes.Anagram))//if the hinted object was hit while the hint was active
         {
             hintedObjectIndex = -1;
 
@@ -324,7 +324,7 @@ public partial class GameplayManager : MonoBehaviour
 
         if (remainingHiddenObjectsList.Count > 0)
         {
-			if (gameMode != 6) {
+			if (gameMode != (int)GlobalEnums.GameModes.MosaicGame) {
 				remainingHiddenObjectsList [0].transform.FindChild ("AnimationHolder/ObjectSprite").GetComponent<Collider2D>().enabled = true;
 
 			} else {
@@ -363,12 +363,12 @@ public partial class GameplayManager : MonoBehaviour
 
         StartCoroutine("BonusProgresBarCoroutine");
 
-        if (gameMode != 7)
+        if (gameMode != (int)GlobalEnums.GameModes.FindTheDifference)
         {
             colliderHit.transform.parent.GetComponent<Animator>().Play("ObjectClicked", 0, 0);
         }
 
-        if (gameMode == 7)
+        if (gameMode == (int)GlobalEnums.GameModes.FindTheDifference)
         {
             findTheDifferenceText.text = (hiddenObjectsNumber - currentHiddenObjects.Count).ToString() + " / " + hiddenObjectsNumber.ToString();
 
@@ -451,7 +451,7 @@ public partial class GameplayManager : MonoBehaviour
 
                 hitGraphicsPool[i].SetActive(true);
 
-                if (gameMode != 7)
+                if (gameMode != (int)GlobalEnums.GameModes.FindTheDifference)
                 {
                     SetObjectPositionToCanvasPosition(hitGraphicsPool[i], position);
 
@@ -476,7 +476,7 @@ public partial class GameplayManager : MonoBehaviour
 
 
 
-                if (gameMode != 9)
+                if (gameMode != (int)GlobalEnums.GameModes.MemoryGame)
                 {
                     hitGraphicsPool[i].transform.Find("AnimationHolder/PointsTextHolder/XText").GetComponent<Text>().text = "X " + currentBonusPointsMultiplier.ToString();
                 }
@@ -487,7 +487,7 @@ public partial class GameplayManager : MonoBehaviour
                 }
 
                 string stringPointsToDisplay = string.Empty;
-                if (gameMode != 9)
+                if (gameMode != (int)GlobalEnums.GameModes.MemoryGame)
                 {
                     if (basicPointsValue > 1000000)
                     {
@@ -531,7 +531,7 @@ public partial class GameplayManager : MonoBehaviour
                 hitGraphicsPool[i].transform.Find("AnimationHolder/PointsTextHolder/PointsText").GetComponent<Text>().text = stringPointsToDisplay;
 
 
-                if (gameMode != 7)
+                if (gameMode != (int)GlobalEnums.GameModes.FindTheDifference)
                 {
                     if ((position.x >= 4 && position.y >= 0) || (position.x >= 0 && position.y >= 4.17f))
                     {

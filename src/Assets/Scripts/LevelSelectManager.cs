@@ -900,7 +900,7 @@ public class LevelSelectManager : MonoBehaviour
     {
         if (!GlobalVariables.isAmazon)
         {
-            ZenvirixCMS.Instance.IsVideoRewardAvailable(int.Parse("6"));
+            ZenvirixCMS.Instance.IsVideoRewardAvailable(int.Parse(ZenvirixCMS.coinsVideoReward));
         }
         SoundManager.Instance.Play_ButtonClick();
     }
@@ -1061,34 +1061,34 @@ public class LevelSelectManager : MonoBehaviour
             {
                 switch (GlobalVariables.levelTypes[i - 1][j - 1])
                 {
-                    case 0:
+                    case (int)GlobalEnums.GameModes.Regular:
                         levelsScrollRectsHolder.transform.Find("World" + i + "ScrollRect/ScrollObjectHolder/Level" + j + "/Unlocked/Header/TextLevel").GetComponent<Text>().text = LanguageManager.classic;
                         break;
-                    case 1:
+                    case (int)GlobalEnums.GameModes.TimeAttackMode:
                         levelsScrollRectsHolder.transform.Find("World" + i + "ScrollRect/ScrollObjectHolder/Level" + j + "/Unlocked/Header/TextLevel").GetComponent<Text>().text = LanguageManager.timeAttack;
                         break;
-                    case 2:
+                    case (int)GlobalEnums.GameModes.Pictures:
                         levelsScrollRectsHolder.transform.Find("World" + i + "ScrollRect/ScrollObjectHolder/Level" + j + "/Unlocked/Header/TextLevel").GetComponent<Text>().text = LanguageManager.hiddenPictures;
                         break;
-                    case 3:
+                    case (int)GlobalEnums.GameModes.Silhouettes:
                         levelsScrollRectsHolder.transform.Find("World" + i + "ScrollRect/ScrollObjectHolder/Level" + j + "/Unlocked/Header/TextLevel").GetComponent<Text>().text = LanguageManager.silhouettes;
                         break;
-                    case 4:
+                    case (int)GlobalEnums.GameModes.Anagram:
                         levelsScrollRectsHolder.transform.Find("World" + i + "ScrollRect/ScrollObjectHolder/Level" + j + "/Unlocked/Header/TextLevel").GetComponent<Text>().text = LanguageManager.jumbledWords;
                         break;
-                    case 5:
+                    case (int)GlobalEnums.GameModes.Flashlight:
                         levelsScrollRectsHolder.transform.Find("World" + i + "ScrollRect/ScrollObjectHolder/Level" + j + "/Unlocked/Header/TextLevel").GetComponent<Text>().text = LanguageManager.flashlight;
                         break;
-                    case 6:
+                    case (int)GlobalEnums.GameModes.MosaicGame:
                         levelsScrollRectsHolder.transform.Find("World" + i + "ScrollRect/ScrollObjectHolder/Level" + j + "/Unlocked/Header/TextLevel").GetComponent<Text>().text = LanguageManager.sceneParts;
                         break;
-                    case 7:
+                    case (int)GlobalEnums.GameModes.FindTheDifference:
                         levelsScrollRectsHolder.transform.Find("World" + i + "ScrollRect/ScrollObjectHolder/Level" + j + "/Unlocked/Header/TextLevel").GetComponent<Text>().text = LanguageManager.findTheDifference;
                         break;
-                    case 8:
+                    case (int)GlobalEnums.GameModes.MosaicGame2:
                         levelsScrollRectsHolder.transform.Find("World" + i + "ScrollRect/ScrollObjectHolder/Level" + j + "/Unlocked/Header/TextLevel").GetComponent<Text>().text = LanguageManager.mosaic;
                         break;
-                    case 9:
+                    case (int)GlobalEnums.GameModes.MemoryGame:
                         levelsScrollRectsHolder.transform.Find("World" + i + "ScrollRect/ScrollObjectHolder/Level" + j + "/Unlocked/Header/TextLevel").GetComponent<Text>().text = LanguageManager.memoryGame;
                         break;
                 }

@@ -148,7 +148,7 @@ public class ZenvirixCMS : MonoBehaviour {
 
 		switch (iD)
 		{
-			case "6":
+			case coinsVideoReward:
 				switch (message)
 				{
 					case "Ready":
@@ -203,7 +203,7 @@ public class ZenvirixCMS : MonoBehaviour {
 					break;
 				}
 			break;
-			case "9":
+			case doubleCoinsVideoReward:
 				switch (message)
 				{
 					case "Ready":

@@ -25,7 +25,7 @@ public class ObjectProperties : MonoBehaviour {
 	public float idleSoundPlayTimeDelay;
 	void Awake(){
 		translation = LanguageManager.Instance.words[translationIndex];
-		if (GlobalVariables.gameMode == 4) {
+		if (GlobalVariables.gameMode == (int)GlobalEnums.GameModes.Anagram) {
 			anagram = MakeAnagram (translation);
 			while (anagram.Equals(translation)){
 				anagram = MakeAnagram (translation);

@@ -43,7 +43,7 @@ public class Timer : MonoBehaviour {
 		}
 	}
 	void Update () {
-		if (!GameplayManager.gameplayManager.gamePaused && GameplayManager.gameplayManager.gameMode == 1) { // If we're in time attack mode
+		if (!GameplayManager.gameplayManager.gamePaused && GameplayManager.gameplayManager.gameMode == (int)GlobalEnums.GameModes.TimeAttackMode) { // If we're in time attack mode
 			if (miliseconds <= 0) {
 				if (seconds <= 0) {
 					minutes --;
@@ -61,26 +61,24 @@ public class Timer : MonoBehaviour {
 			}
 		
 			if (seconds < 5 && minutes < 1) {
-				Color tempColor = timer.GetComponent<Text> ().color;
+				Color tempColor = timer.color;
 				tempColor.r = 1; tempColor.g = 0; tempColor.b = 0;
-				timer.GetComponent<Text> ().color = tempColor;
+				timer.color = tempColor;
 				if (!countDownFiveSec){
 					countDownFiveSec = true;
 					timer.GetComponent<Animator>().Play("TimerBump", 0, 0f);
 					SoundManager.Instance.Play_LastFiveSeconds();
 				}
 			} else {
-				Color tempColor = timer.GetComponent<Text> ().color;
+				Color tempColor = timer.color;
 				tempColor.r = 1; tempColor.g = 1; tempColor.b = 1;
-				timer.GetComponent<Text> ().color = tempColor;
+				timer.color = tempColor;
 			}
 			
 			if (miliseconds < 10) {
-				int tempMilis = (int)miliseconds;
-				milisecondsString = "0" + tempMilis.ToString ();
+				milisecondsString = "0" + ((int)miliseconds).ToString ();
 			} else {
-				int tempMilis = (int)miliseconds;
-				milisecondsString = tempMilis.ToString ();
+				milisecondsString = ((int)miliseconds).ToString ();
 			}
 		
 			if (minutes >= 0) {
@@ -98,7 +96,7 @@ public class Timer : MonoBehaviour {
 					gameoverCalled = true;
 				}
 			}
-		} else if (!GameplayManager.gameplayManager.gamePaused && GameplayManager.gameplayManager.gameMode != 1) { // If we're in standard gameplay or any other mode besides time attack
+		} else if (!GameplayManager.gameplayManager.gamePaused && GameplayManager.gameplayManager.gameMode != (int)GlobalEnums.GameModes.TimeAttackMode) { // If we're in standard gameplay or any other mode besides time attack
 			if (miliseconds >= 100) {
 				if (seconds >= 59) {
 					minutes ++;
@@ -116,11 +114,9 @@ public class Timer : MonoBehaviour {
 			}
 			
 			if (miliseconds < 10) {
-				int tempMilis = (int)miliseconds;
-				milisecondsString = "0" + tempMilis.ToString ();
+				milisecondsString = "0" + ((int)miliseconds).ToString ();
 			} else {
-				int tempMilis = (int)miliseconds;
-				milisecondsString = tempMilis.ToString ();
+				milisecondsString = ((int)miliseconds).ToString ();
 			}
 			
 			if (minutes < 10) {

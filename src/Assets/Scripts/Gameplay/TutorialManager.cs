@@ -14,16 +14,16 @@ public class TutorialManager : MonoBehaviour {
 		PlayerPrefs.SetInt ("TutorialCompleted" + modeNames [GlobalVariables.gameMode], 1);
 		PlayerPrefs.Save ();
 		switch (GlobalVariables.gameMode) {
-		case 0: GlobalVariables.tutorialCompletedRegular = true; break;
-		case 1: GlobalVariables.tutorialCompletedTimeAttack = true; break;
-		case 2: GlobalVariables.tutorialCompletedPictures = true; break;
-		case 3: GlobalVariables.tutorialCompletedSilhouettes = true; break;
-		case 4: GlobalVariables.tutorialCompletedAnagram = true; break;
-		case 5: GlobalVariables.tutorialCompletedFlashlight = true; break;
-		case 6: GlobalVariables.tutorialCompletedSceneParts = true; break;
-		case 7: GlobalVariables.tutorialCompletedFindTheDifference = true; break;
-		case 8: GlobalVariables.tutorialCompletedMosaicGame = true; break;
-		case 9: GlobalVariables.tutorialCompletedMemoryGame = true; break;
+		case (int)GlobalEnums.GameModes.Regular: GlobalVariables.tutorialCompletedRegular = true; break;
+		case (int)GlobalEnums.GameModes.TimeAttackMode: GlobalVariables.tutorialCompletedTimeAttack = true; break;
+		case (int)GlobalEnums.GameModes.Pictures: GlobalVariables.tutorialCompletedPictures = true; break;
+		case (int)GlobalEnums.GameModes.Silhouettes: GlobalVariables.tutorialCompletedSilhouettes = true; break;
+		case (int)GlobalEnums.GameModes.Anagram: GlobalVariables.tutorialCompletedAnagram = true; break;
+		case (int)GlobalEnums.GameModes.Flashlight: GlobalVariables.tutorialCompletedFlashlight = true; break;
+		case (int)GlobalEnums.GameModes.MosaicGame: GlobalVariables.tutorialCompletedSceneParts = true; break;
+		case (int)GlobalEnums.GameModes.FindTheDifference: GlobalVariables.tutorialCompletedFindTheDifference = true; break;
+		case (int)GlobalEnums.GameModes.MosaicGame2: GlobalVariables.tutorialCompletedMosaicGame = true; break;
+		case (int)GlobalEnums.GameModes.MemoryGame: GlobalVariables.tutorialCompletedMemoryGame = true; break;
 		}
 
 		// StartGame left the game unstarted while the tutorial was shown: start it, and begin the hint's countdown now

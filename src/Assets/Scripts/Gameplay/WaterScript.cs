@@ -2,11 +2,10 @@ using UnityEngine;
 public class WaterScript : MonoBehaviour {
 	
 	Material water;
-	float tempx;
-	float tempy;
+	float offsetX;
+	float offsetY;
 	public float WaveSpeedX;
 	public float WaveSpeedY;
-	Vector2 temp;
 	
 	void Start () {
 		
@@ -16,18 +15,17 @@ public class WaterScript : MonoBehaviour {
 	
 	void Update () {
 		
-		tempx +=WaveSpeedX*Time.deltaTime;
-		tempy +=WaveSpeedY*Time.deltaTime;
+		offsetX +=WaveSpeedX*Time.deltaTime;
+		offsetY +=WaveSpeedY*Time.deltaTime;
 		
-		if(Mathf.Abs(tempx)>=1f){
-			tempx=0f;
+		if(Mathf.Abs(offsetX)>=1f){
+			offsetX=0f;
 		}
-		if(Mathf.Abs(tempy)>=1f){
-			tempy=0f;
+		if(Mathf.Abs(offsetY)>=1f){
+			offsetY=0f;
 		}
 		
 		
-		temp= new Vector2 (tempx, tempy);
-		water.SetTextureOffset ("_BumpMap", temp);
+		water.SetTextureOffset ("_BumpMap", new Vector2 (offsetX, offsetY));
 		}
 }
