@@ -288,8 +288,8 @@ public partial class GameplayManager : MonoBehaviour {
 			}
 			else
 			{
-				Vector2 ViewportPositionPOS=Camera.main.ScreenToWorldPoint (worldPosition);
-				ViewportPosition = Camera.main.WorldToViewportPoint (ViewportPositionPOS);
+				Vector2 worldPoint=Camera.main.ScreenToWorldPoint (worldPosition);
+				ViewportPosition = Camera.main.WorldToViewportPoint (worldPoint);
 				AnchoredPosition=new Vector2(ViewportPosition.x*CanvasRect.sizeDelta.x-(CanvasRect.sizeDelta.x*0.5f),
 					ViewportPosition.y*CanvasRect.sizeDelta.y- (CanvasRect.sizeDelta.y*0.5f));
 				

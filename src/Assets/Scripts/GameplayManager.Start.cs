@@ -404,21 +404,21 @@ public partial class GameplayManager : MonoBehaviour {
                 }
                 else if (gameMode == (int)GlobalEnums.GameModes.Silhouettes)
                 {
-                    List<ObjectProperties> silhouettteObjects = new List<ObjectProperties>();
+                    List<ObjectProperties> silhouetteObjects = new List<ObjectProperties>();
                     for (int i = 0; i < hiddenObjectsHolder.transform.childCount; i++)
                     {
                         if (hiddenObjectsHolder.transform.GetChild(i).GetComponent<ObjectProperties>().objectSprite != null && hiddenObjectsHolder.transform.GetChild(i).GetComponent<ObjectProperties>().isSilhouette)
                         {
-                            silhouettteObjects.Add(hiddenObjectsHolder.transform.GetChild(i).GetComponent<ObjectProperties>());
+                            silhouetteObjects.Add(hiddenObjectsHolder.transform.GetChild(i).GetComponent<ObjectProperties>());
                         }
                     }
                     while (objectCounter < hiddenObjectsNumber)
                     {
-                        int randomSelection = UnityEngine.Random.Range(0, silhouettteObjects.Count);
+                        int randomSelection = UnityEngine.Random.Range(0, silhouetteObjects.Count);
 
-                        if (!(remainingHiddenObjectsList.Contains(silhouettteObjects[randomSelection])))
+                        if (!(remainingHiddenObjectsList.Contains(silhouetteObjects[randomSelection])))
                         {
-                            remainingHiddenObjectsList.Add(silhouettteObjects[randomSelection]);
+                            remainingHiddenObjectsList.Add(silhouetteObjects[randomSelection]);
 
                             objectCounter++;
                         }

@@ -28,10 +28,10 @@ public partial class GameplayManager : MonoBehaviour
         while (elementNumber > 1)
         {
             elementNumber--;
-            int elemetnIndex = Random.Range(0, elementNumber + 1);
+            int elementIndex = Random.Range(0, elementNumber + 1);
 
-            T value = list[elemetnIndex];
-            list[elemetnIndex] = list[elementNumber];
+            T value = list[elementIndex];
+            list[elementIndex] = list[elementNumber];
             list[elementNumber] = value;
 
         }
@@ -276,7 +276,7 @@ public partial class GameplayManager : MonoBehaviour
     {
         colliderHit.GetComponent<BoxCollider2D>().enabled = false;
 
-        int hintedObjectIndexAux = currentHiddenObjects.IndexOf(colliderHit.transform.parent.parent.GetComponent<ObjectProperties>());
+        int hitObjectIndex = currentHiddenObjects.IndexOf(colliderHit.transform.parent.parent.GetComponent<ObjectProperties>());
 
         if (bonusTimerStartTime + bonusTime > Time.time)
         {
@@ -310,7 +310,7 @@ public partial class GameplayManager : MonoBehaviour
         // if hint active
         
 
-        if ((hintedObjectIndex != -1 && hintedObjectIndex == hintedObjectIndexAux && gameMode != (int)GlobalEnums.GameModes.Anagram))//if the hinted object was hit while the hint was active
+        if ((hintedObjectIndex != -1 && hintedObjectIndex == hitObjectIndex && gameMode != (int)GlobalEnums.GameModes.Anagram))//if the hinted object was hit while the hint was active
         {
             hintedObjectIndex = -1;
 
@@ -339,7 +339,7 @@ public partial class GameplayManager : MonoBehaviour
 
         }
 
-        RefreshInterfaceOfferedHiddenObjects(currentHiddenObjects[hintedObjectIndexAux]);
+        RefreshInterfaceOfferedHiddenObjects(currentHiddenObjects[hitObjectIndex]);
 
         if (remainingHiddenObjectsList.Count > 0)
         {
@@ -348,11 +348,11 @@ public partial class GameplayManager : MonoBehaviour
 
 
 
-        currentHiddenObjects.RemoveAt(hintedObjectIndexAux);
+        currentHiddenObjects.RemoveAt(hitObjectIndex);
 
 
         //adjust hinted object index
-        if (hintedObjectIndex != -1 && hintedObjectIndex > hintedObjectIndexAux)
+        if (hintedObjectIndex != -1 && hintedObjectIndex > hitObjectIndex)
         {
             hintedObjectIndex = currentHiddenObjects.IndexOf(hintedGameObject);
         }
