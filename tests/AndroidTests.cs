@@ -1,10 +1,10 @@
-// The Android side and the settings (A1-A3): GlobalVariables and ZenvirixCMS read the settings XML and the saved
+// The Android side and the settings: GlobalVariables and ZenvirixCMS read the settings XML and the saved
 // progress at start, take the Android side's messages (the host's `native`) and ask it for ads and analytics.
 using Xunit;
 
 public class AndroidTests : SavedGameTest
 {
-    [Fact] // A1
+    [Fact]
     public void ProgressEarnedIsReadBackAtTheNextStart()
     {
         Assert.Equal("100", Text("CoinsHolder/TextCoins")); // the settings' start coins
@@ -23,7 +23,7 @@ public class AndroidTests : SavedGameTest
         Assert.True(Shown(Level(1, 2) + "/Unlocked") && !Shown(Level(1, 2) + "/Locked"));
     }
 
-    [Fact] // A2
+    [Fact]
     public void AndroidSideMessagesReachTheGame()
     {
         Restart("TutorialCompletedRegular", 1);
@@ -48,7 +48,7 @@ public class AndroidTests : SavedGameTest
         Assert.False(Shown("CrossPromoMenu"));
     }
 
-    [Fact] // A3
+    [Fact]
     public void AnalyticsEventsAreAskedWhenAWorldUnlocks()
     {
         Restart("TutorialCompletedRegular", 1, "StarsPoints_World0", "0,0#400,2#400,2#0,-1#0,-1#0,-1#0,-1#0,-1#0,-1#0,-1");

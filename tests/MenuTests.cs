@@ -1,4 +1,4 @@
-// The main menu's jobs (M1-M15): LevelSelectManager, MenuManager, ZenvirixCMS, FacebookNativeAd, driven as the
+// The main menu: LevelSelectManager, MenuManager, ZenvirixCMS, FacebookNativeAd, driven as the
 // example host drives them (buttons through `call`, the Android side through `native`, frames through `wait`).
 using System;
 using System.IO;
@@ -64,7 +64,7 @@ public abstract class SavedGameTest : GameTest, IDisposable
 
 public class MenuTests : SavedGameTest
 {
-    [Fact] // M1
+    [Fact]
     public void FirstStartShowsWorldsLevelsStarsCoinsAndTexts()
     {
         Assert.Contains("sound: MenuMusic", started);
@@ -87,7 +87,7 @@ public class MenuTests : SavedGameTest
         Assert.Equal("You need 3 stars to unlock this level", Text(Level(1, 2) + "/Locked/TextHolder/TextStarsNumber"));
     }
 
-    [Fact] // M2
+    [Fact]
     public void PlayGoesToTheTutorialLevelFirstThenToTheLevelList()
     {
         string first = Run("call LevelSelectManager PlayButtonPressed", "wait 4.5");
@@ -102,7 +102,7 @@ public class MenuTests : SavedGameTest
         Assert.True(Shown("LevelSelect") && !Shown("MainMenu"));
     }
 
-    [Fact] // M3
+    [Fact]
     public void ChoosingAWorldShowsItsLevelsALockedOneShakes()
     {
         Restart("TutorialCompletedRegular", 1);
@@ -121,7 +121,7 @@ public class MenuTests : SavedGameTest
         Assert.True(Shown("World2ScrollRect") && !Shown("World1ScrollRect"));
     }
 
-    [Fact] // M4
+    [Fact]
     public void ChoosingALevelLoadsItInItsModeALockedOneRefuses()
     {
         Restart("TutorialCompletedRegular", 1, "TutorialCompletedTimeAttack", 1, "StarsPoints_World0", "600,3#0,0#0,-1#0,-1#0,-1#0,-1#0,-1#0,-1#0,-1#0,-1");
@@ -137,7 +137,7 @@ public class MenuTests : SavedGameTest
         Assert.Matches(@"^00:5\d$", Text("TimerHolder/TimerText")); // time attack: the clock runs down from 60 s
     }
 
-    [Fact] // M5
+    [Fact]
     public void BackFromALevelTheNextLevelUnlocksWithItsAnimation()
     {
         Restart("TutorialCompletedRegular", 1);
@@ -154,7 +154,7 @@ public class MenuTests : SavedGameTest
         Assert.Matches(@"StarsPoints_World0\t\d+,[3-5]#0,0#0,-1#", Run("prefs"));
     }
 
-    [Fact] // M6
+    [Fact]
     public void SoundAndMusicOnOffInBothScenesAreSaved()
     {
         Restart("TutorialCompletedRegular", 1);
@@ -176,7 +176,7 @@ public class MenuTests : SavedGameTest
         Assert.True(Shown("Settings/AnimationHolder/MusicButton/MusicOffIcon") && !Shown("Settings/AnimationHolder/SoundButton/SoundOffIcon"));
     }
 
-    [Fact] // M7
+    [Fact]
     public void NotificationsOnOffAreSavedAndAskedOfAndroid()
     {
         string off = Run("call LevelSelectManager NotificationsButton", "call LevelSelectManager ClickedOnLanguage de");
@@ -190,7 +190,7 @@ public class MenuTests : SavedGameTest
         Assert.Contains("int\tNotificationsOn\t1", Run("prefs"));
     }
 
-    [Fact] // M8
+    [Fact]
     public void ChangingTheLanguageChangesEveryText()
     {
         // every text but the native ad's: the ad's own, and the fallback app's name, picked anew at each (re)load
@@ -205,7 +205,7 @@ public class MenuTests : SavedGameTest
         Assert.Contains("string\tLanguage\tru", Run("prefs"));
     }
 
-    [Fact] // M9
+    [Fact]
     public void RatePopupLaterRateAndStars()
     {
         Restart("TutorialCompletedRegular", 1);
@@ -228,7 +228,7 @@ public class MenuTests : SavedGameTest
         Assert.Equal(new[] { 1f, 1, 1, 1, 0 }, stars.Select(c => c.r));
     }
 
-    [Fact] // M10
+    [Fact]
     public void LikeOnFacebookGivesCoinsAndHidesTheButton()
     {
         string liked = Run("call LevelSelectManager FollowUsOnFacebookButtonClick");
@@ -243,7 +243,7 @@ public class MenuTests : SavedGameTest
         Assert.False(Shown("FacebookLikeButton"));
     }
 
-    [Fact] // M11
+    [Fact]
     public void WatchingAVideoGivesCoinsOrSaysItIsNotAvailable()
     {
         Run("call LevelSelectManager AddCoinsButtonClick");
@@ -262,7 +262,7 @@ public class MenuTests : SavedGameTest
         Assert.Equal("150", Text("CoinsHolder/TextCoins"));
     }
 
-    [Fact] // M12
+    [Fact]
     public void QuitShowsTheExitInterstitialOrQuitsWhenThereIsNone()
     {
         Assert.Contains("android: IsInterstitialAvailable(5)", Run("call LevelSelectManager QuitGameButtonClick"));
@@ -274,7 +274,7 @@ public class MenuTests : SavedGameTest
         Assert.True(Commands.Quit);
     }
 
-    [Fact] // M13
+    [Fact]
     public void CrossPromotionPanelListsTheMakersAppsInTheLanguage()
     {
         Run("call LevelSelectManager ClickedOnLanguage es", "call LevelSelectManager ShowCrosPromotion");
@@ -283,7 +283,7 @@ public class MenuTests : SavedGameTest
         Assert.Equal(3, Enumerable.Range(1, 3).Select(i => Text("CrossPromoMenu/AnimationHolder/AppsHolder/App" + i + "/AppName")).Distinct().Count());
     }
 
-    [Fact] // M14
+    [Fact]
     public void ResetTutorialsMakesPlayStartTheTutorialAgain()
     {
         Restart("TutorialCompletedRegular", 1, "TutorialCompletedMemoryGame", 1);
@@ -298,7 +298,7 @@ public class MenuTests : SavedGameTest
 
     const string Ad = "World1ScrollRect/ScrollObjectHolder/NativeAdHolder/";
 
-    [Fact] // M15
+    [Fact]
     public void NativeAdOnTheLevelListLoadsOrFallsBackToTheMakersApp()
     {
         Restart("TutorialCompletedRegular", 1);
