@@ -121,7 +121,7 @@ namespace UnityEngine
             }
         }
 
-        // The scene's live root objects, in creation order.
+        // The scene's root objects (active or not, not destroyed), in creation order.
         public static IEnumerable<GameObject> RootObjects()
         {
             return World.SceneRoots();

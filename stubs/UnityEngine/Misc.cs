@@ -273,7 +273,7 @@ namespace UnityEngine
         {
         }
 
-        static string Record(string methodName, object[] args)
+        static void Record(string methodName, object[] args)
         {
             List<string> parts = new List<string>();
             if (args != null)
@@ -283,9 +283,7 @@ namespace UnityEngine
                     parts.Add(Convert.ToString(arg, CultureInfo.InvariantCulture));
                 }
             }
-            string call = methodName + "(" + string.Join(", ", parts) + ")";
-            EngineHost.Emit("android: " + call);
-            return call;
+            EngineHost.Emit("android: " + methodName + "(" + string.Join(", ", parts) + ")");
         }
 
         void CheckActivity(string methodName)

@@ -226,8 +226,8 @@ namespace UnityEngine
                     MethodInfo m = FindMethod(b.GetType(), methodName, 1);
                     if (m != null)
                     {
-                        Type p = m.GetParameters()[0].ParameterType;
-                        if ((value == null && !p.IsValueType) || (value != null && p.IsInstanceOfType(value)))
+                        Type parameterType = m.GetParameters()[0].ParameterType;
+                        if ((value == null && !parameterType.IsValueType) || (value != null && parameterType.IsInstanceOfType(value)))
                         {
                             received = true;
                             Call(b, m, new object[] { value });
@@ -727,15 +727,15 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Component n = (Component)Activator.CreateInstance(c.GetType(), true);
-                Attach(copy, n);
+                Component clone = (Component)Activator.CreateInstance(c.GetType(), true);
+                Attach(copy, clone);
                 Behaviour b = c as Behaviour;
                 if (b != null)
                 {
-                    ((Behaviour)n).enabledField = b.enabledField;
+                    ((Behaviour)clone).enabledField = b.enabledField;
                 }
-                map[c] = n;
-                pairs.Add(new Component[] { c, n });
+                map[c] = clone;
+                pairs.Add(new Component[] { c, clone });
             }
             foreach (Transform child in from.children)
             {
