@@ -22,8 +22,7 @@ public static class Scenes
         EngineHost.prefsFile = prefsFile;
         if (report != null) { EngineHost.Report -= report; EngineHost.Report += report; } // Reset keeps subscribers
         booted = false;
-        XmlDocument doc = Xml("WorldLevelStarsPoints");
-        levelsPerWorld = doc.SelectNodes("levelstarspoints/world").Cast<XmlNode>().Select(n => n.Attributes["types"].Value.Split(',').Length).ToArray();
+        levelsPerWorld = Xml("WorldLevelStarsPoints").SelectNodes("levelstarspoints/world").Cast<XmlNode>().Select(n => n.Attributes["types"].Value.Split(',').Length).ToArray();
         objectNames = Xml("Languages/en").SelectNodes("language/word").Cast<XmlNode>().Select(n => n.InnerText.Replace(" ", "")).ToArray();
         EngineHost.RegisterScene("LoadingScene", LoadingScene);
         EngineHost.RegisterScene("MainMenu", MainMenu);
@@ -305,18 +304,18 @@ public static class Scenes
         GameObject level = N(list, "Level" + l);
         Pos(level, 600 * l, 0);
         C<Animator>(level, null);
-        GameObject u = N(level, "Unlocked");
-        C<Image>(u, "LevelMask/LevelImage");
-        Txt(u, "Header/TextLevel");
-        Txt(u, "StarNumberBG/TextLevel");
-        for (int s = 1; s <= 5; s++) C<Image>(u, "StarsHolder/Star" + s + "Holder/Star" + s).fillAmount = 0;
-        Txt(u, "PointsToNextStarBG/PointsToNextStarBG2/TextPointsToNextStar");
-        Txt(u, "PointsToNextStarBG/PointsToNextStarBG2/NumberBG/TextPointsToNextStarNumber");
-        Txt(u, "ButtonPlay/TextPlay");
-        GameObject k = N(level, "Locked");
-        C<Image>(k, "LevelMask/LevelImage");
-        Txt(k, "Header/TextLevel");
-        Txt(k, "TextHolder/TextStarsNumber");
+        GameObject unlocked = N(level, "Unlocked");
+        C<Image>(unlocked, "LevelMask/LevelImage");
+        Txt(unlocked, "Header/TextLevel");
+        Txt(unlocked, "StarNumberBG/TextLevel");
+        for (int s = 1; s <= 5; s++) C<Image>(unlocked, "StarsHolder/Star" + s + "Holder/Star" + s).fillAmount = 0;
+        Txt(unlocked, "PointsToNextStarBG/PointsToNextStarBG2/TextPointsToNextStar");
+        Txt(unlocked, "PointsToNextStarBG/PointsToNextStarBG2/NumberBG/TextPointsToNextStarNumber");
+        Txt(unlocked, "ButtonPlay/TextPlay");
+        GameObject locked = N(level, "Locked");
+        C<Image>(locked, "LevelMask/LevelImage");
+        Txt(locked, "Header/TextLevel");
+        Txt(locked, "TextHolder/TextStarsNumber");
     }
 
     // ---- scenes 2..: LevelN ----
@@ -374,8 +373,8 @@ public static class Scenes
         Pos(hintHolder, -2200, 0);
         GameObject differenceHint = N(hud, "FindTheDifferenceHintHolder");
         C<Animator>(differenceHint, "HintAnimation");
-        Text ready = Txt(hud, "CountdownHolder/ReadyText");
-        Text go = Txt(hud, "CountdownHolder/GoText");
+        Text readyText = Txt(hud, "CountdownHolder/ReadyText");
+        Text goText = Txt(hud, "CountdownHolder/GoText");
         GameObject[] hits = Pool(N(hud, "HitPool"), "ObjectHitHolder", 6, h => { Txt(h, "AnimationHolder/PointsTextHolder/XText"); Txt(h, "AnimationHolder/PointsTextHolder/PointsText"); });
         GameObject[] misses = Pool(N(hud, "MissPool"), "ObjectMissHolder", 4, null);
         GameObject[] found = Pool(N(hud, "FoundPool"), "FindTheDifferenceFoundHolder", 16, null);
@@ -476,8 +475,8 @@ public static class Scenes
         g.findTheDifferenceText = differenceText;
         g.bonusPointsTimeBar = bonus;
         g.timeAttackTimerHolder = timer;
-        g.readyText = ready;
-        g.goText = go;
+        g.readyText = readyText;
+        g.goText = goText;
         g.plusCoinsHolder = plusCoins;
         g.minusCoinsHolder = minusCoins;
         g.soundOffIcon = soundOff;
@@ -576,15 +575,15 @@ public static class Scenes
     static GameObject ScenePartPrefab()
     {
         GameObject part = N(null, "ScenePart");
-        GameObject anim = N(part, "AnimationHolder");
-        anim.AddComponent<Animator>();
-        C<RawImage>(anim, "ScenePartImage");
-        BoxCollider2D box = C<BoxCollider2D>(anim, "ScenePartImage");
+        GameObject animationHolder = N(part, "AnimationHolder");
+        animationHolder.AddComponent<Animator>();
+        C<RawImage>(animationHolder, "ScenePartImage");
+        BoxCollider2D box = C<BoxCollider2D>(animationHolder, "ScenePartImage");
         box.size = new Vector2(1080 * 0.428f, 1080 * 0.07704f);
         box.enabled = false;
-        N(anim, "Pivot");
-        C<AudioSource>(anim, "AudioHolder");
-        C<ParticleSystem>(anim, "ParticlesHolder");
+        N(animationHolder, "Pivot");
+        C<AudioSource>(animationHolder, "AudioHolder");
+        C<ParticleSystem>(animationHolder, "ParticlesHolder");
         EngineHost.MakePrefab(part);
         return part;
     }

@@ -34,11 +34,6 @@ public abstract class GameTest
         return string.Concat(lines.Select(Commands.Run));
     }
 
-    protected static T Find<T>() where T : UnityEngine.Object
-    {
-        return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
-    }
-
     protected static GameObject Obj(string path)
     {
         return Scenes.FindAny(path);
